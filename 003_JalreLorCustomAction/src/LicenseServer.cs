@@ -1,0 +1,9 @@
+namespace JalreLorCustomAction
+{
+    /// <summary>
+    /// This class declares no members.
+    /// </summary>
+    class LicenseServer
+    {
+    }
+}

@@ -624,6 +624,22 @@ namespace BeltaLix
             rk.SetValue("AfterMacroExtra", name);
         }
 
+        public static string RegGetFirstStartDate()
+        {
+            RegistryKey rk = Registry.CurrentUser;
+            rk = rk.OpenSubKey(@"Software\BeltaLix");
+
+            return ((string)rk.GetValue("FirstStartDate", ""));
+        }
+
+        public static void RegSetFirstStartDate(string date)
+        {
+            RegistryKey rk = Registry.CurrentUser;
+            rk = rk.CreateSubKey(@"Software\BeltaLix");
+
+            rk.SetValue("FirstStartDate", date);
+        }
+
         public static string RegGetLogging()
         {
             RegistryKey rk = Registry.CurrentUser;

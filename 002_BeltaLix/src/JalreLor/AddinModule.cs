@@ -10,6 +10,7 @@ using System.Xml;
 using System.Xml.XPath;
 using System.Security.Principal;
 using System.Globalization;
+using Word = Microsoft.Office.Interop.Word;
 
 namespace JalreLor
 {

@@ -184,34 +184,36 @@ namespace Microsoft.Office.Interop.Word
             bool pageEmpty = true;
             foreach (string raw in File.ReadAllText(fileName).Replace("\r", "").Split('\n'))
             {
-                string line = raw.Trim();
-                Match m;
-                if (line == "[section]")
+                string[] parts = raw.Split('\f');
+                for (int i = 0; i < parts.Length; i++)
                 {
-                    if (!pageEmpty || pages.IndexOf(current) == pages.Count - 1)
-                        pages.Add(null);
-                    current = NewSection();
-                    pages[pages.Count - 1] = current;
-                    pageEmpty = true;
-                }
-                else if (line == "[cursor]")
-                    selectionPage = pages.Count;
-                else if ((m = Regex.Match(line, @"^\[merge (\d+)\]$")).Success)
-                    records = int.Parse(m.Groups[1].Value);
-                else if ((m = Regex.Match(line, @"^\[protected ?(.*)\]$")).Success)
-                {
-                    ProtectionType = WdProtectionType.wdAllowOnlyReading;
-                    password = m.Groups[1].Value;
-                }
-                else
-                {
-                    string[] parts = raw.Split('\f');
-                    pageEmpty &= parts[0].Trim() == "";
-                    for (int i = 1; i < parts.Length; i++)
+                    if (i > 0)
                     {
                         pages.Add(current);
-                        pageEmpty = parts[i].Trim() == "";
+                        pageEmpty = true;
                     }
+                    string line = parts[i].Trim();
+                    Match m;
+                    if (line == "[section]")
+                    {
+                        // A section starts on a new page, unless the page was just begun.
+                        if (!pageEmpty || pages.IndexOf(current) == pages.Count - 1)
+                            pages.Add(null);
+                        current = NewSection();
+                        pages[pages.Count - 1] = current;
+                        pageEmpty = true;
+                    }
+                    else if (line == "[cursor]")
+                        selectionPage = pages.Count;
+                    else if ((m = Regex.Match(line, @"^\[merge (\d+)\]$")).Success)
+                        records = int.Parse(m.Groups[1].Value);
+                    else if ((m = Regex.Match(line, @"^\[protected ?(.*)\]$")).Success)
+                    {
+                        ProtectionType = WdProtectionType.wdAllowOnlyReading;
+                        password = m.Groups[1].Value;
+                    }
+                    else
+                        pageEmpty &= line == "";
                 }
             }
             MailMerge = new MailMerge(records);

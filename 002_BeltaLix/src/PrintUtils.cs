@@ -467,7 +467,7 @@ namespace BeltaLix {
             try {
                 string[] s = sMacro.Split(new char[] { ',' });
                 // If too many or too little parameters in comma separated list.
-                if (s.Length == 1 || s.Length > 6) {
+                if (s.Length == 1 || s.Length > 5) {
                     // Check for "!" character for synchronous entries.
                     if (s[0].StartsWith("!"))
                         s[0] = s[0].Substring(1);

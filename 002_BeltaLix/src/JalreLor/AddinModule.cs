@@ -194,7 +194,7 @@ namespace JalreLor
             }
             finally 
             {
-                reader.Close();
+                if (reader != null) reader.Close();
             }
             return info;
         }

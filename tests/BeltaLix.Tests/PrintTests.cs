@@ -218,10 +218,12 @@ namespace BeltaLix.Tests
             Assert.StartsWith("PrintOut", lines[1]);
             Assert.Equal("Run macro=Tidy args=[]", lines[2]);
 
-            // A built-in before macro prints the page holding the cursor.
+            // Built-in before macros: print the page holding the cursor; pad to an even page count.
             Set(0, "BeforeMacro", "CurrentPageOnly");
-            Set(0, "AfterMacro", "");
+            Set(0, "AfterMacro", "ClearNextPageRange");
             Assert.EndsWith("range=2 pages=2:7", Host.Click(0).Lines.Single());
+            Set(0, "BeforeMacro", "ExtraPageForOddPageDocument");
+            Assert.EndsWith("pages=1:4,2:7,3:7,4:7", Host.Click(0).Lines.Single());
         }
 
         [Fact]

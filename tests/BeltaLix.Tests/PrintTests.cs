@@ -121,10 +121,17 @@ namespace BeltaLix.Tests
             Assert.Equal(new[] { "record=1", "record=2", "record=3" }, all.Lines.Select(l => l.Substring(l.IndexOf("record="))));
             Assert.All(all.Lines, l => Assert.Contains("pages=1:4,2:7", l));
 
-            Outcome one = Host.Click(0, "This Document");
-            Assert.Single(one.Lines);
-
             Assert.Empty(Host.Click(0, "Cancel").Lines);
+
+            Action<System.Windows.Forms.Form> rememberThisDocument = form =>
+            {
+                Host.Find<System.Windows.Forms.CheckBox>(form, "rememberAnswer").Checked = true;
+                Host.Press(form, "This Document");
+            };
+            Assert.Single(Host.Click(0, rememberThisDocument).Lines);
+            Outcome remembered = Host.Click(0);
+            Assert.Empty(remembered.Dialogs);
+            Assert.Single(remembered.Lines);
         }
 
         [Fact]

@@ -15,7 +15,8 @@ namespace BeltaLix
 
         /// <summary>
         /// Called once at start-up: puts a backed-up licence key back and records the date of the
-        /// first start. True when this copy is not registered.
+        /// first start. True when no licence key is installed; the key itself is checked with the
+        /// vendor's server when printing.
         /// </summary>
         public static bool IsTrial()
         {
@@ -23,7 +24,7 @@ namespace BeltaLix
             if (Reg.RegGetFirstStartDate() == "")
                 Reg.RegSetFirstStartDate(DateTime.Today.ToString(DateFormat, CultureInfo.InvariantCulture));
 
-            return !IsRegistered().StartsWith("R");
+            return Reg.GetLicense() == "";
         }
 
         /// <summary>

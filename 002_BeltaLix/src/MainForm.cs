@@ -91,7 +91,6 @@ namespace BeltaLix
             {
                 profileTabs.TabPages.Add(new TabPage(TabText(i)));
             }
-            LoadProfile(0);
         }
 
         protected override void Dispose(bool disposing)

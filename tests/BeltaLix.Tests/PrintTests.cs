@@ -168,6 +168,19 @@ namespace BeltaLix.Tests
         }
 
         [Fact]
+        public void PrinterThatNoLongerExistsIsAskedAboutEvenRightAfterStart()
+        {
+            Set(0, "PrinterName", "Gone_Printer");
+            Host.StartAddin();
+            Host.Open("one");
+
+            Outcome outcome = Host.Click(0, "No");
+
+            Assert.StartsWith("The printer you set for this print profile no longer exists.", outcome.Dialogs.Single());
+            Assert.Empty(outcome.Lines);
+        }
+
+        [Fact]
         public void TrialDaysAreCountedAndAnExpiredTrialPrintsNothing()
         {
             Host.Open("one");

@@ -267,7 +267,7 @@ namespace BeltaLix {
                             // Convert the first half of the range to use sections.
                             string startPageSectionRep = SectionFromPage(startPageIndex);
                             if (startPageSectionRep != ""){
-                                PagesToPrint = startPageSectionRep.ToString() + "-";
+                                PagesToPrint = startPageSectionRep.ToString() + (mrs[0].Value.EndsWith("-") ? "-" : "");
                             }
                         }
                     }

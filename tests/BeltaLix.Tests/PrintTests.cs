@@ -63,6 +63,10 @@ namespace BeltaLix.Tests
             // Two sections of two pages: page numbers are translated to section-based ones.
             Host.Open("one", "two\n[section]", "three", "four");
             Assert.EndsWith("range=p2s1-p1s2 pages=2:7,3:4", Host.Click(0).Lines.Single());
+            // A single page stays a single page.
+            Set(0, "PageRange", "4");
+            Host.Open("one", "two", "three\n[section]\nfour", "five");
+            Assert.EndsWith("range=p1s2 pages=4:4", Host.Click(0).Lines.Single());
 
             // With two first-tray pages only a simple range is taken, split between the trays.
             Set(0, "FirstPages", 2);

@@ -153,7 +153,8 @@ namespace WordHost
                 button.TextImageRelation = TextImageRelation.ImageBeforeText;
             }
             tips.SetToolTip(button, tip);
-            button.Click += delegate { click(); Build(); };
+            // Under Mono a dialog ended by Hide() leaves this window disabled; Word stays usable.
+            button.Click += delegate { click(); Enabled = true; Build(); };
             row.Controls.Add(button);
         }
     }

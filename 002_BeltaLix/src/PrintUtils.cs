@@ -241,33 +241,35 @@ namespace BeltaLix {
                 // section based page references.
                 if (nSections != 1 && PagesToPrint != ""){
                     System.Text.RegularExpressions.Regex mr = new System.Text.RegularExpressions.Regex(@"(\d+)-(\d+)");
-                    // Only the first "a-b" pair is translated; any further parts of a list such as
-                    // "1-2,5-6" are dropped from the rewritten range.
+                    // Each "a-b" part of a list such as "1-2,5-6" is translated in place, the last
+                    // first, so the places of the parts before it stay as matched.
                     if (mr.IsMatch(PagesToPrint)){
                         System.Text.RegularExpressions.MatchCollection mrs = mr.Matches(PagesToPrint);
-                        int startPageIndex = Int32.Parse(mrs[0].Groups[1].Value);
-                        int endPageIndex = Int32.Parse(mrs[0].Groups[2].Value);
+                        for (int m = mrs.Count - 1; m >= 0; m--){
+                            int startPageIndex = Int32.Parse(mrs[m].Groups[1].Value);
+                            int endPageIndex = Int32.Parse(mrs[m].Groups[2].Value);
 
-                        // Get the section and real page numbers.
-                        string startPageSectionRep = SectionFromPage(startPageIndex);
-                        string endPageSectionRep = SectionFromPage(endPageIndex);
+                            // Get the section and real page numbers.
+                            string startPageSectionRep = SectionFromPage(startPageIndex);
+                            string endPageSectionRep = SectionFromPage(endPageIndex);
 
-                        // We succeeded in locating the replaced sections.
-                        if (startPageSectionRep != "" && endPageSectionRep != ""){
-                            // Full section report under this case is just a page range.
-                            PagesToPrint = startPageSectionRep + "-" + endPageSectionRep;
+                            // We succeeded in locating the replaced sections.
+                            if (startPageSectionRep != "" && endPageSectionRep != ""){
+                                // Full section report under this case is just a page range.
+                                PagesToPrint = PagesToPrint.Remove(mrs[m].Index, mrs[m].Length).Insert(mrs[m].Index, startPageSectionRep + "-" + endPageSectionRep);
+                            }
                         }
-                    }else{
-                        // One part only range, like 1-
-                        mr = new System.Text.RegularExpressions.Regex(@"^(\d+)-?");
-                        if (mr.IsMatch(PagesToPrint)){
-                            // Only one page index/range.
-                            System.Text.RegularExpressions.MatchCollection mrs = mr.Matches(PagesToPrint);
-                            int startPageIndex = Int32.Parse(mrs[0].Groups[1].Value);
+                    }
+                    // One part only ranges, like 1- or the single pages of 2,4, that the above left.
+                    mr = new System.Text.RegularExpressions.Regex(@"(?<![ps\d])(\d+)-?");
+                    if (mr.IsMatch(PagesToPrint)){
+                        System.Text.RegularExpressions.MatchCollection mrs = mr.Matches(PagesToPrint);
+                        for (int m = mrs.Count - 1; m >= 0; m--){
+                            int startPageIndex = Int32.Parse(mrs[m].Groups[1].Value);
                             // Convert the first half of the range to use sections.
                             string startPageSectionRep = SectionFromPage(startPageIndex);
                             if (startPageSectionRep != ""){
-                                PagesToPrint = startPageSectionRep.ToString() + (mrs[0].Value.EndsWith("-") ? "-" : "");
+                                PagesToPrint = PagesToPrint.Remove(mrs[m].Index, mrs[m].Length).Insert(mrs[m].Index, startPageSectionRep.ToString() + (mrs[m].Value.EndsWith("-") ? "-" : ""));
                             }
                         }
                     }
@@ -1014,7 +1016,7 @@ namespace BeltaLix {
                         }
 
                     }
-                } else if (!IsMailMerge() && segType != 0) {
+                } else if (!bMail && segType != 0) {
                     nFirstPages = Reg.RegGetFirstPages(i);
                     nTotalPages = (int)wordApp.ActiveDocument.Content.get_Information(Microsoft.Office.Interop.Word.WdInformation.wdActiveEndPageNumber);
                     // A segment must hold at least the first-tray pages, otherwise the other-tray
@@ -1057,7 +1059,7 @@ namespace BeltaLix {
                             }
                         }
                     }
-                } else if (IsMailMerge()) {
+                } else if (bMail) {
                     // Print all documents in a mail merge
                     // Save and then restore the state so we don't mess Word whilst printing
                     int ViewMailMergeFieldCodes = wordApp.ActiveDocument.MailMerge.ViewMailMergeFieldCodes;

@@ -67,6 +67,11 @@ namespace BeltaLix.Tests
             Set(0, "PageRange", "4");
             Host.Open("one", "two", "three\n[section]\nfour", "five");
             Assert.EndsWith("range=p1s2 pages=4:4", Host.Click(0).Lines.Single());
+            // Every part of a list is translated, ranges and single pages alike.
+            Set(0, "PageRange", "1-2,4-5");
+            Assert.EndsWith("range=p1s1-p2s1,p1s2-p2s2 pages=1:4,2:7,4:4,5:7", Host.Click(0).Lines.Single());
+            Set(0, "PageRange", "2,4");
+            Assert.EndsWith("range=p2s1,p1s2 pages=2:7,4:4", Host.Click(0).Lines.Single());
 
             // With two first-tray pages only a simple range is taken, split between the trays.
             Set(0, "FirstPages", 2);
@@ -136,6 +141,11 @@ namespace BeltaLix.Tests
             Outcome remembered = Host.Click(0);
             Assert.Empty(remembered.Dialogs);
             Assert.Single(remembered.Lines);
+
+            // This document alone is cut into segments, too.
+            Set(0, "SegmentSize", 1);
+            Assert.Equal(new[] { "range=1-1 pages=1:4 record=1", "range=2-2 pages=2:7 record=1" },
+                Host.Click(0).Lines.Select(l => l.Substring(l.IndexOf("range="))));
         }
 
         [Fact]

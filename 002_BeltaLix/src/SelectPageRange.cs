@@ -82,9 +82,9 @@ namespace BeltaLix
     /// <summary>RegexKeyPress event handler</summary>
     private void pageRangeText_KeyPress(object sender, System.Windows.Forms.KeyPressEventArgs e)
     {
-        // With firstPages equal to 1 the full syntax letters l, p, s and the comma are also
-        // allowed. Otherwise only digits, backspace, '-' and 'c' get through.
-        if (firstPages != 1)
+        // With the first pages of this dialog's tray equal to 1 the full syntax letters l, p, s
+        // and the comma are also allowed. Otherwise only digits, backspace, '-' and 'c' get through.
+        if ((type == SelectPageRangeType.Main ? firstPages : firstPagesExtra) != 1)
         {
           e.Handled = !char.IsDigit(e.KeyChar) && e.KeyChar != (char)8 && e.KeyChar != '-' && e.KeyChar != 'c';	
         }
@@ -121,8 +121,8 @@ namespace BeltaLix
         }
         else
         {
-          lFullRange.Visible = false;
-          currentSelLabel.Visible = false;
+          lFullRange.Visible = true;
+          currentSelLabel.Visible = true;
         }
       }
     }
@@ -207,9 +207,8 @@ namespace BeltaLix
       }
       catch (Exception err)
       {
-        // Only "BadRange" resets the fields. Other exceptions, such as int.Parse overflowing on a
-        // long digit string, are swallowed and leave the fields as they stand.
-        if (err.Message == "BadRange")
+        // "BadRange", or int.Parse overflowing on a long digit string, resets the fields.
+        if (err.Message == "BadRange" || err is OverflowException)
         {
           MessageBox.Show("You must supply a page range e.g. 2-3, c or 3- or leave blank for all pages\r\n" +
             "A simple page range selection is only allowed as there is more than one page selected for printing to the first tray for this profile.");

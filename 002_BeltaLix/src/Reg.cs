@@ -15,7 +15,7 @@ namespace BeltaLix
             //  Make sure the registry is set up for the product
             RegistryKey rkCU = Registry.CurrentUser;
 
-            rkCU.CreateSubKey(@"Software\BeltaLix");
+            rkCU.CreateSubKey(@"Software\BeltaLix").Close();
             rkCU = rkCU.CreateSubKey(@"Software\BeltaLix\Profiles");
 
             //  Set up the profiles
@@ -27,8 +27,9 @@ namespace BeltaLix
             for (int i = 0; i < numProfiles; ++i)
             {
                 //  Create the key just to make sure it is here
-                rkCU.CreateSubKey(i.ToString());
+                rkCU.CreateSubKey(i.ToString()).Close();
             }
+            rkCU.Close();
         }
 
         public static bool DisableMsgBox()

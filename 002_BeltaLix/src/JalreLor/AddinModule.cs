@@ -238,6 +238,8 @@ namespace JalreLor
                         }
                     }
                 }
+                // A reply without a version is no answer, not a sign of the latest version.
+                if (newVersion == null) throw new FormatException("No version in the reply");
             }
             catch (Exception ex)
             {

@@ -104,10 +104,9 @@ namespace BeltaLix
             catch (Exception ex)
             {
                 Logging.WriteLog("InsertFileFooter() threw exception " + ex.Message, true);
+                return false;
             }
 
-            // Exceptions above are only logged, so false here means only that the document was
-            // protected or the user declined.
             return true;
 
         }
@@ -170,8 +169,9 @@ namespace BeltaLix
            //Tag "TS-Footer_{rndnum} Footer"
             try
             {
-                // Word's Shapes collection is 1-based, and Count is read again on every pass.
-                for (int i = 1; i <= footer.Shapes.Count; i++)
+                // Word's Shapes collection is 1-based. It is walked from the end, so deleting a shape
+                // shifts none that are still to be looked at.
+                for (int i = footer.Shapes.Count; i >= 1; i--)
                 {
                     try
                     {

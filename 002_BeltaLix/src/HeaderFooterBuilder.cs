@@ -375,7 +375,11 @@ namespace BeltaLix
                     try
                     {
                         Word.Shape s = hf.Shapes.Item(i);
-                        if (s != null && !string.IsNullOrEmpty(s.Name) && s.Name.StartsWith(prefix, StringComparison.OrdinalIgnoreCase))
+                        // Shapes holds the shapes of every header and footer in the document, so
+                        // only those anchored in this one's story and section are ours to delete.
+                        if (s != null && !string.IsNullOrEmpty(s.Name) && s.Name.StartsWith(prefix, StringComparison.OrdinalIgnoreCase)
+                            && s.Anchor.StoryType == hf.Range.StoryType
+                            && (int)s.Anchor.get_Information(Word.WdInformation.wdActiveEndSectionNumber) == (int)hf.Range.get_Information(Word.WdInformation.wdActiveEndSectionNumber))
                         {
                             s.Delete(); // deletes the COM shape & image
                         }

@@ -5,6 +5,7 @@ using System.IO;
 using System.Reflection;
 using System.Security.Principal;
 using System.Security;
+using System.Text.RegularExpressions;
 
 namespace ElevateUAT
 {
@@ -18,9 +19,9 @@ namespace ElevateUAT
 
             for (int i = 0; i < args.Length; i++)
             {
-                // Arguments are rejoined with single spaces and no quoting, so an argument
-                // containing spaces arrives split into several.
-                param += args[i] + " ";
+                // Each argument is quoted, with its quotes and the backslashes before them escaped,
+                // so one that contains spaces arrives whole.
+                param += "\"" + Regex.Replace(args[i], @"(\\*)(?=""|$)", "$1$1").Replace("\"", "\\\"") + "\" ";
             }
 
             // Makes the relative FileName resolve against this executable's folder rather than the

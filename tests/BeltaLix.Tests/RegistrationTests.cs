@@ -40,13 +40,16 @@ namespace BeltaLix.Tests
         [Fact]
         public void ElevateUATRegistersTheAddinWithWordAndUnregistersIt()
         {
-            string dll = new Uri(typeof(JalreLor.AddinModule).Assembly.CodeBase).LocalPath;
+            // The add-in lies in a folder whose name holds a space.
+            string dll = Path.Combine(Path.GetTempPath(), "Belta Lix", "BeltaLix.dll");
+            Directory.CreateDirectory(Path.GetDirectoryName(dll));
+            File.Copy(new Uri(typeof(JalreLor.AddinModule).Assembly.CodeBase).LocalPath, dll, true);
             Registry.CurrentUser.DeleteSubKeyTree(Key, false);
 
-            ElevateUAT("/install=" + dll);
+            ElevateUAT("\"/install=" + dll + "\"");
             Assert.Equal(new object[] { 3, dll }, WaitForKey(true));
 
-            ElevateUAT("/uninstall=" + dll);
+            ElevateUAT("\"/uninstall=" + dll + "\"");
             WaitForKey(false);
         }
     }

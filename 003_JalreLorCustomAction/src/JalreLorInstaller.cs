@@ -6,6 +6,7 @@ using System.Collections;
 using Microsoft.Win32;
 using System.Runtime.InteropServices;
 using System.Diagnostics;
+using System.Linq;
 using System.Windows.Forms;
 
 namespace JalreLorCustomAction
@@ -161,6 +162,8 @@ namespace JalreLorCustomAction
                         // reset before every query. Otherwise a shorter earlier value would cap
                         // the next read.
                         dataSize1 = 1024;
+                        // The previous entry's key is closed before the next one is opened.
+                        if (hSubKey != UIntPtr.Zero) { RegCloseKey(hSubKey); hSubKey = UIntPtr.Zero; }
                         if (RegOpenKeyExW(uKey, nameBuff1.ToString(), 0, KEY_READ | KEY_WOW64_32KEY, out hSubKey) == Success &&
                             RegQueryValueEx(hSubKey, "DisplayName", 0, out lDataType, value, ref dataSize1) == Success && value.ToString() == name)
                         {
@@ -199,6 +202,8 @@ namespace JalreLorCustomAction
 
                 if (hSubKey != UIntPtr.Zero)
                     RegCloseKey(hSubKey);
+                // Reset, so the 64-bit pass below does not close these handles a second time.
+                uKey = hSubKey = UIntPtr.Zero;
             }
 
             /* We have the name in WOW6432Node.  What is name when we are 32 bit running on the 32 bit registry
@@ -219,6 +224,7 @@ namespace JalreLorCustomAction
                     while (RegEnumKeyW(uKey, index1++, nameBuff1, len1) == Success)
                     {
                         dataSize1 = 1024;
+                        if (hSubKey != UIntPtr.Zero) { RegCloseKey(hSubKey); hSubKey = UIntPtr.Zero; }
                         if (RegOpenKeyExW(uKey, nameBuff1.ToString(), 0, KEY_READ | KEY_WOW64_64KEY, out hSubKey) == Success &&
                             RegQueryValueEx(hSubKey, "DisplayName", 0, out lDataType, value, ref dataSize1) == Success && value.ToString() == name)
                         {
@@ -349,7 +355,7 @@ namespace JalreLorCustomAction
         /// </summary>
         public override void Uninstall(IDictionary savedState)
         {
-            base.Commit(savedState);
+            base.Uninstall(savedState);
             BackupLicenseKey();
             base.Dispose();
         }
@@ -388,7 +394,8 @@ namespace JalreLorCustomAction
                 }
 
                 // Order sets which edition is reported first. Choosing Skip moves on to the next
-                // name, so the prompt can appear once per edition found.
+                // name, so the prompt can appear once per edition found; a name listed twice is
+                // checked once.
                 string[] names = {
                     "BeltaLix32",
                     "BeltaLix64",
@@ -396,7 +403,7 @@ namespace JalreLorCustomAction
                     "BeltaLix"
                 };
 
-                foreach (string name in names)
+                foreach (string name in names.Distinct())
                 {
                     bool found = false;
                     // This name is detected by the mere presence of the BeltaLix uninstall key
@@ -405,6 +412,7 @@ namespace JalreLorCustomAction
                     {
                         UIntPtr hSubKey = UIntPtr.Zero;
                         hSubKey = GetRegistryKeyHandle32("SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\Uninstall\\BeltaLix", out found);
+                        if (found) RegCloseKey(hSubKey);
                     }
                     else
                     {

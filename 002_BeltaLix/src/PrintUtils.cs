@@ -233,6 +233,8 @@ namespace BeltaLix {
 
         protected static int PrintOut(int firstTray, int otherTray, string SelectedPrinter, int i, string Message, string name, int nCopies, string PagesToPrint, bool printEnvelope) {
             string savedDefaultPath = "";
+            string savedDefaultPrinter = null;
+            SaveTrays save = null;
 
             try {
                 int nSections = wordApp.ActiveDocument.Sections.Count;
@@ -296,7 +298,7 @@ namespace BeltaLix {
 
                 Logging.WriteLog("PrintOut: Default printer currently" + wordApp.ActivePrinter);
                 // Save the current printer so we can put it back.
-                string savedDefaultPrinter = wordApp.ActivePrinter;
+                savedDefaultPrinter = wordApp.ActivePrinter;
 
                 string currentDefaultPrinter = PrinterMapper.GetDefaultPrinter();
                 Logging.WriteLog("PrintOut: Saved printer : " + savedDefaultPrinter);
@@ -313,7 +315,7 @@ namespace BeltaLix {
                 }
 
                 Logging.WriteLog("PrintOut: Saving paper trays");
-                SaveTrays save = new SaveTrays();
+                save = new SaveTrays();
                 // Trays are saved before the printer is changed, so Restore puts back the
                 // document's own trays rather than those of the new printer.
                 if (!save.Save((Microsoft.Office.Interop.Word.WdPaperTray)firstTray, (Microsoft.Office.Interop.Word.WdPaperTray)otherTray)) {
@@ -406,8 +408,6 @@ namespace BeltaLix {
 
                 Logging.WriteLog("PrintOut: Calling Printout returned");
 
-                // The printer and trays are only restored when printing did not throw; after an
-                // exception the profile printer stays active.
                 ChangePrinter(savedDefaultPrinter);
 
                 if (!save.Restore()) {
@@ -427,6 +427,9 @@ namespace BeltaLix {
                     " Exception  PagesToPrint = " + PagesToPrint +
                     " printEnvelop " + (printEnvelope ? "true" : "false") +
                     " Exception : " + e.Message);
+                // A print that threw still gets the trays, protection and printer put back.
+                if (save != null) save.Restore();
+                if (savedDefaultPrinter != null) ChangePrinter(savedDefaultPrinter);
             }
 
             // The default documents path is put back only when the registry setting is "Y" and a

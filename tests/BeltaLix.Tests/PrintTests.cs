@@ -237,6 +237,12 @@ namespace BeltaLix.Tests
             Assert.EndsWith("pages=1:4,2:7", Host.Click(0).Lines.Single());
             Assert.Equal(Word.WdProtectionType.wdAllowOnlyReading, doc.ProtectionType);
             Assert.Throws<System.Runtime.InteropServices.COMException>(() => doc.Sections[1].PageSetup.FirstPageTray = 0);
+
+            // A print that Word refuses, a page past the end, puts protection and printer back too.
+            Set(0, "PageRange", "9");
+            Assert.Empty(Host.Click(0).Lines);
+            Assert.Equal(Word.WdProtectionType.wdAllowOnlyReading, doc.ProtectionType);
+            Assert.Equal("Office_Laser", Host.App.ActivePrinter);
         }
 
         [Fact]

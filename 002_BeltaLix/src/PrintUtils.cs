@@ -909,9 +909,10 @@ namespace BeltaLix {
                                 }
                             }else{
                                 // Set the range of pages to print
-                                pagerange = startPage + "-" + (startPage+nFirstPages-1);
+                                // The first tray's part stops at the end of the range or of the document.
+                                pagerange = startPage + "-" + Math.Min(startPage+nFirstPages-1, endPage == 0 ? nTotalPages : endPage);
                                 PrintOut(firstNumber, firstNumber, printer, i, "Printing...", Reg.GetProfileName(i), 1, pagerange, false);
-                                if (nTotalPages >= (startPage + nFirstPages)){
+                                if (nTotalPages >= (startPage + nFirstPages) && (endPage == 0 || endPage >= startPage + nFirstPages)){
                                     // Print the remaining pages ([first bin]->[firstbin + remainder of pages]) to the otherbin
                                     pagerange =(startPage + nFirstPages)+ "-" + (endPage == 0 ? "" : endPage.ToString());
                                     PrintOut(otherNumber, otherNumber, printer, i, "Printing...", Reg.GetProfileName(i), 1, pagerange, false);
@@ -1003,9 +1004,9 @@ namespace BeltaLix {
                                         }
                                     }
                                 }else{
-                                    pagerange = startPage + "-" + (startPage+nFirstPages-1);
+                                    pagerange = startPage + "-" + Math.Min(startPage+nFirstPages-1, endPage == 0 ? nTotalPages : endPage);
                                     PrintOut(eFirstBinNumber, eFirstBinNumber, ePrinter, i, "Extras...", Reg.GetProfileName(i), 1, pagerange, false);
-                                    if (nTotalPages >= (startPage+nFirstPages)){
+                                    if (nTotalPages >= (startPage+nFirstPages) && (endPage == 0 || endPage >= startPage + nFirstPages)){
                                         PrintOut(eOtherBinNumber, eOtherBinNumber, ePrinter, i, "Extras...", Reg.GetProfileName(i), 1, (startPage + nFirstPages) + "-" + (endPage == 0 ? "": endPage.ToString()), false);
                                     }
                                 }

@@ -81,6 +81,9 @@ namespace BeltaLix.Tests
             Assert.Equal(2, jobs.Length);
             Assert.EndsWith("range=2-3 pages=2:4,3:4", jobs[0]);
             Assert.EndsWith("range=4- pages=4:7,5:7", jobs[1]);
+            // A range shorter than the first-tray pages is one job, and only its own pages.
+            Set(0, "PageRange", "2");
+            Assert.EndsWith("range=2-2 pages=2:4", Host.Click(0).Lines.Single());
         }
 
         [Fact]

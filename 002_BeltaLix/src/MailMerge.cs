@@ -6,7 +6,7 @@ namespace BeltaLix
 {
     /// <summary>
     /// Asks whether a mail merge main document prints every merged record (Yes), only the
-    /// document in view (No), or nothing (Cancel). The answer comes back in v; a remembered
+    /// document in view (No), or nothing (Cancel). The choice comes back in answer; a remembered
     /// answer in the registry is used without asking.
     /// </summary>
     public class MailMerge : System.Windows.Forms.Form
@@ -18,7 +18,7 @@ namespace BeltaLix
         private System.Windows.Forms.Button cancelButton;
         private System.Windows.Forms.CheckBox rememberAnswer;
 
-        public DialogResult v = DialogResult.Cancel;
+        public DialogResult answer = DialogResult.Cancel;
 
         public MailMerge()
         {
@@ -120,14 +120,14 @@ namespace BeltaLix
         {
             string remembered = Reg.RegGetSuppressMailMerge();
             if (remembered == "Yes")
-                v = DialogResult.Yes;
+                answer = DialogResult.Yes;
             else if (remembered == "No")
-                v = DialogResult.No;
+                answer = DialogResult.No;
             else
             {
-                v = ShowDialog();
-                if (v != DialogResult.Cancel && rememberAnswer.Checked)
-                    Reg.RegSetSuppressMailMerge(v == DialogResult.Yes ? "Yes" : "No");
+                answer = ShowDialog();
+                if (answer != DialogResult.Cancel && rememberAnswer.Checked)
+                    Reg.RegSetSuppressMailMerge(answer == DialogResult.Yes ? "Yes" : "No");
             }
         }
     }

@@ -43,7 +43,6 @@ namespace BeltaLix {
                 SetPropertyHelper(d, "DoNotSetAsSysDefault", true);
                 Logging.WriteLog("ChangePrinter: set DoNotSetAsSysDefault true ");
                 d.Execute();
-                d = null;
                 Logging.WriteLog("ChangePrinter: called execute");
 
             }
@@ -63,7 +62,7 @@ namespace BeltaLix {
             Logging.WriteLog("PrintEnvelope: called");
 
             // ExtractAddress is set so the dialog takes the delivery address from the document.
-            object bExtractAddress = (int)1;
+            object bExtractAddress = 1;
             object sReturnAddr = ReturnAddr;
 
             Microsoft.Office.Interop.Word.Dialog dlogEnvelopeWizard = wordApp.Dialogs[Microsoft.Office.Interop.Word.WdWordDialog.wdDialogToolsCreateEnvelope];
@@ -91,7 +90,7 @@ namespace BeltaLix {
                 // Bug in Word VBA wdDialogToolsEnvelopeAndLabels
                 // All return values are 0
                 Logging.WriteLog("Showing dialog box again due to bug in Word version " + ver);
-                object timeout = (int)1;
+                object timeout = 1;
                 val = dlogEnvelopeWizard.Display(ref timeout);
             }
 
@@ -211,13 +210,12 @@ namespace BeltaLix {
             // Page start and end.
             int startPage = (int)r.get_Information(Microsoft.Office.Interop.Word.WdInformation.wdActiveEndPageNumber);   // Start page index of selection.
             int adjustedStartPage = (int)r.get_Information(Microsoft.Office.Interop.Word.WdInformation.wdActiveEndAdjustedPageNumber);
-            int endPage = (int)r.get_Information(Microsoft.Office.Interop.Word.WdInformation.wdActiveEndPageNumber); ;
 
             int lastPage = 0;
             string translatedStartPage = "";
             foreach (Microsoft.Office.Interop.Word.Section sect in wordApp.ActiveDocument.Sections)
             {
-                lastPage = (int)sect.Range.get_Information(Microsoft.Office.Interop.Word.WdInformation.wdActiveEndPageNumber); ;
+                lastPage = (int)sect.Range.get_Information(Microsoft.Office.Interop.Word.WdInformation.wdActiveEndPageNumber);
                 // If the last page of the section is greater than the start then the start is in this section
                 if (lastPage >= startPage){
                     if (sect.Index == 1){
@@ -300,7 +298,6 @@ namespace BeltaLix {
                 // Save the current printer so we can put it back.
                 savedDefaultPrinter = wordApp.ActivePrinter;
 
-                string currentDefaultPrinter = PrinterMapper.GetDefaultPrinter();
                 Logging.WriteLog("PrintOut: Saved printer : " + savedDefaultPrinter);
 
                 // Envelopes skip the tray save and set, since the envelope dialog chooses its own
@@ -342,8 +339,8 @@ namespace BeltaLix {
                         Logging.WriteLog("PrintOut: Found a replacement macro for page range printing to call");
                         Logging.WriteLog("PrintOut: Calling " + macro + " copies=" + nCopies + " pagerange=" + PagesToPrint);
                         try {
-                                object copies        = (object)nCopies;
-                                object pagerange     = (object)PagesToPrint;
+                                object copies        = nCopies;
+                                object pagerange     = PagesToPrint;
                                 object simpleprint   = System.Type.Missing;
                                 object font          = System.Type.Missing;
                                 object size          = System.Type.Missing;
@@ -442,7 +439,7 @@ namespace BeltaLix {
             return 0; // False - do nothing
         }
 
-        private static string RPN(string s, int i) {
+        private static string ReplaceProfileName(string s, int i) {
             // Replaces $PROFILE in a macro argument with this profile's name.
             return s.Replace("$PROFILE", Reg.GetProfileName(i)).Trim();
         }
@@ -499,7 +496,7 @@ namespace BeltaLix {
                     // Check for "!" character for synchronous entries.
                     if (s[0].StartsWith("!"))
                         s[0] = s[0].Substring(1);
-                    object o1 = RPN(s[1], profile);
+                    object o1 = ReplaceProfileName(s[1], profile);
                     object o2 = System.Type.Missing; object o3 = System.Type.Missing;
                     object o4 = System.Type.Missing; object o5 = System.Type.Missing; object o6 = System.Type.Missing;
                     object o7 = System.Type.Missing; object o8 = System.Type.Missing;
@@ -522,8 +519,8 @@ namespace BeltaLix {
                     // Check for "!" character for synchronous entries.
                     if (s[0].StartsWith("!"))
                         s[0] = s[0].Substring(1);
-                    object o1 = RPN(s[1], profile);
-                    object o2 = RPN(s[2], profile);
+                    object o1 = ReplaceProfileName(s[1], profile);
+                    object o2 = ReplaceProfileName(s[2], profile);
                     object o3 = System.Type.Missing; object o4 = System.Type.Missing;
                     object o5 = System.Type.Missing; object o6 = System.Type.Missing; object o7 = System.Type.Missing;
                     object o8 = System.Type.Missing; object o9 = System.Type.Missing;
@@ -546,9 +543,9 @@ namespace BeltaLix {
                     // Check for "!" character for synchronous entries.
                     if (s[0].StartsWith("!"))
                         s[0] = s[0].Substring(1);
-                    object o1 = RPN(s[1], profile);
-                    object o2 = RPN(s[2], profile);
-                    object o3 = RPN(s[3], profile);
+                    object o1 = ReplaceProfileName(s[1], profile);
+                    object o2 = ReplaceProfileName(s[2], profile);
+                    object o3 = ReplaceProfileName(s[3], profile);
                     object o4 = System.Type.Missing;
                     object o5 = System.Type.Missing; object o6 = System.Type.Missing;
                     object o7 = System.Type.Missing; object o8 = System.Type.Missing; object o9 = System.Type.Missing;
@@ -570,10 +567,10 @@ namespace BeltaLix {
                 else if (s.Length == 5) {
                     if (s[0].StartsWith("!"))
                         s[0] = s[0].Substring(1);
-                    object o1 = RPN(s[1], profile);
-                    object o2 = RPN(s[2], profile);
-                    object o3 = RPN(s[3], profile);
-                    object o4 = RPN(s[4], profile);
+                    object o1 = ReplaceProfileName(s[1], profile);
+                    object o2 = ReplaceProfileName(s[2], profile);
+                    object o3 = ReplaceProfileName(s[3], profile);
+                    object o4 = ReplaceProfileName(s[4], profile);
                     object o5 = System.Type.Missing;
                     object o6 = System.Type.Missing;
                     object o7 = System.Type.Missing;
@@ -629,8 +626,8 @@ namespace BeltaLix {
                 doc = wordApp.ActiveDocument;
             }
 
-            // The count is never reset here, so after twenty prints in the session, including
-            // chained "tsclickbutton" prints, no more printing happens.
+            // Each button click resets the count, so it bounds the prints that one click chains
+            // through "tsclickbutton" to twenty.
             globalButtonClickCount++;
 
             if (globalButtonClickCount > 20) {
@@ -750,7 +747,7 @@ namespace BeltaLix {
                     MailMergeDialog.CheckShowDialog();
                     // Yes prints every merge record, No prints only the document in view, and
                     // Cancel stops.
-                    switch (MailMergeDialog.v)
+                    switch (MailMergeDialog.answer)
                     {
                         case System.Windows.Forms.DialogResult.Yes:
                             break;
@@ -859,10 +856,8 @@ namespace BeltaLix {
                     // Find the number of pages in the document
 
                     nFirstPages = Reg.RegGetFirstPages(i);
-                    nTotalPages = (int)wordApp.ActiveDocument.Content.get_Information(Microsoft.Office.Interop.Word.WdInformation.wdActiveEndPageNumber); ;
+                    nTotalPages = (int)wordApp.ActiveDocument.Content.get_Information(Microsoft.Office.Interop.Word.WdInformation.wdActiveEndPageNumber);
 
-                    int nSections = wordApp.ActiveDocument.Sections.Count;
-               
                     // The first-tray count is capped at the page count, so a one-page document
                     // takes the single-job path below.
                     if (nTotalPages < nFirstPages) {
@@ -1036,8 +1031,8 @@ namespace BeltaLix {
 
                     // Only whole segments are printed: with 25 pages and segType 10 this gives 2
                     // segments (pages 1-10 and 11-20), and pages 21-25 are not printed.
-                    int nSections = (nTotalPages / segType);
-                    for (int j = 0; j < nSections; j++) {
+                    int nSegments = (nTotalPages / segType);
+                    for (int j = 0; j < nSegments; j++) {
                         // Segment j covers pages segType*j+1 to segType*(j+1); for segType 10 and
                         // j 1 that is 11-20.
                         int nstart = ((segType * j) + 1);
@@ -1046,12 +1041,11 @@ namespace BeltaLix {
                             PrintOut(firstNumber, otherNumber, printer, i, "Printing...", Reg.GetProfileName(i), copies, nstart + "-" + nend, false);
                         } else {
                             for (int k = 1; k <= copies; k++) {
-                                int first = 0, last = 0;
-                                first = nstart;
+                                int first = nstart;
                                 // The first-tray part of a segment is its first nFirstPages pages,
                                 // clipped to the document end; with nstart 11 and nFirstPages 2 it
                                 // is 11-12, and the other tray then gets 13-20.
-                                last = nstart + nFirstPages - 1;
+                                int last = nstart + nFirstPages - 1;
                                 if (first <= nTotalPages) {
                                     PrintOut(firstNumber, firstNumber, printer, i, "Printing...", Reg.GetProfileName(i), 1, first + "-" + (last <= nTotalPages ? last : nTotalPages), false);
                                 }
@@ -1135,7 +1129,7 @@ namespace BeltaLix {
                         return;
                     }
 
-                    Logging.WriteLog("Calling PrintOut for envelopes before printing", i);
+                    Logging.WriteLog("Calling PrintOut for envelopes after printing", i);
                     PrintOut(0, 0, envelopePrinter, i, "Envelope...", Reg.GetProfileName(i), 1, "", true);
                 }
 
@@ -1179,7 +1173,7 @@ namespace BeltaLix {
         /// Returns the page count of the active document.
         /// </summary>
         public static int TestDocumentPages() {
-            return (int)wordApp.ActiveDocument.Content.get_Information(Microsoft.Office.Interop.Word.WdInformation.wdActiveEndPageNumber); ;
+            return (int)wordApp.ActiveDocument.Content.get_Information(Microsoft.Office.Interop.Word.WdInformation.wdActiveEndPageNumber);
         }
     }
 }

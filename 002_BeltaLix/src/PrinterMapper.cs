@@ -11,13 +11,12 @@ namespace BeltaLix
         private PrinterMapper() {  }
         public static string MapPrinter(string s)
         {
-            string printer_map_regex_naive = Reg.RegGetPrinterMapRegex();
-            if (printer_map_regex_naive == "")
+            string printerMapRegex = Reg.RegGetPrinterMapRegex();
+            if (printerMapRegex == "")
             {
                 return "";
-            };
-            Regex rgx = new Regex(printer_map_regex_naive);
-            PrinterSettings settings = new PrinterSettings();
+            }
+            Regex rgx = new Regex(printerMapRegex);
             foreach (string printer in System.Drawing.Printing.PrinterSettings.InstalledPrinters) 
             {
                 if (rgx.Replace(printer, "").ToLower() == rgx.Replace(s,"").ToLower()) {
@@ -29,7 +28,6 @@ namespace BeltaLix
         }
         public static bool AnyPrinters()
         {
-            PrinterSettings settings = new PrinterSettings();
             return System.Drawing.Printing.PrinterSettings.InstalledPrinters.Count > 0;
         }
         public static string GetDefaultPrinter()
@@ -39,14 +37,13 @@ namespace BeltaLix
         }
         public static string PrinterExists(string sPrinter, int i, string which)
         {
-            PrinterSettings settings = new PrinterSettings();
             string newPrinterName = "";
             foreach (string printer in System.Drawing.Printing.PrinterSettings.InstalledPrinters) 
             {
                 if (printer.ToLower() == sPrinter.ToLower()) {
                     return printer;
-                };
-            };
+                }
+            }
             if ((newPrinterName = MapPrinter(sPrinter)) != "")
             {
                 if (which == "M") Reg.RegSetProfilePrinterName(i, newPrinterName);
@@ -54,7 +51,7 @@ namespace BeltaLix
                 if (which == "E") Reg.RegSetProfilePrinterNameEnvelope(i, newPrinterName);
                 Logging.WriteLog("PrinterExists(): Has mapped printer name from [" + sPrinter + "] to [" + newPrinterName + "] for type " + which);
                 return newPrinterName;
-            };
+            }
    
             string defaultPrinter = GetDefaultPrinter();
             if (defaultPrinter != "") {

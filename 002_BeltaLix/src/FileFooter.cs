@@ -269,7 +269,7 @@ namespace BeltaLix
                //param newTop should always be the height - bottommargin 
 
                 footerName = footer.Shapes.AddTextEffect(
-                   (Office.MsoPresetTextEffect)Office.MsoPresetTextEffect.msoTextEffect1, //0
+                   Office.MsoPresetTextEffect.msoTextEffect1, //0
                     fileName, //text no longer using 0231 escaped filename because esceped ops not displayed in textbox
                     "Arial",//font
                     10,//size

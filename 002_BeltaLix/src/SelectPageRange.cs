@@ -79,18 +79,18 @@ namespace BeltaLix
       base.Dispose(disposing);
     }
 
-    /// <summary>RegexKeyPress event handler</summary>
+    /// <summary>pageRangeText KeyPress event handler</summary>
     private void pageRangeText_KeyPress(object sender, System.Windows.Forms.KeyPressEventArgs e)
     {
         // With the first pages of this dialog's tray equal to 1 the full syntax letters l, p, s
         // and the comma are also allowed. Otherwise only digits, backspace, '-' and 'c' get through.
         if ((type == SelectPageRangeType.Main ? firstPages : firstPagesExtra) != 1)
         {
-          e.Handled = !char.IsDigit(e.KeyChar) && e.KeyChar != (char)8 && e.KeyChar != '-' && e.KeyChar != 'c';	
+          e.Handled = !char.IsDigit(e.KeyChar) && e.KeyChar != (char)Keys.Back && e.KeyChar != '-' && e.KeyChar != 'c';	
         }
         else
         {
-          e.Handled = !char.IsDigit(e.KeyChar) && e.KeyChar != (char)8 && e.KeyChar != '-' && e.KeyChar != 'c' && e.KeyChar != 'l' && e.KeyChar != ',' && e.KeyChar != 'p' && e.KeyChar != 's';
+          e.Handled = !char.IsDigit(e.KeyChar) && e.KeyChar != (char)Keys.Back && e.KeyChar != '-' && e.KeyChar != 'c' && e.KeyChar != 'l' && e.KeyChar != ',' && e.KeyChar != 'p' && e.KeyChar != 's';
 
 		}
     }

@@ -515,7 +515,7 @@ namespace JalreLor
             }
         }
 
-        private static void UpdateTaskbarButtons()
+        private static void UpdateToolbarButtons()
         {
             int numProfiles = BeltaLix.Reg.GetNumProfiles();
             if (numProfiles > 20 || numProfiles < 1) numProfiles = 20;
@@ -532,7 +532,7 @@ namespace JalreLor
             try
             {
                 mf.ShowDialog();
-                UpdateTaskbarButtons();
+                UpdateToolbarButtons();
             }
             catch (Exception ex)
             {
@@ -544,7 +544,7 @@ namespace JalreLor
         {
             try
             {
-                UpdateTaskbarButtons();
+                UpdateToolbarButtons();
                 UpdateRibbonButtons();
             }
             catch (Exception ex)

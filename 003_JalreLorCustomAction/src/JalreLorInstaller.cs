@@ -141,48 +141,48 @@ namespace JalreLorCustomAction
         private bool IsInstalled(string name)
         {
             UIntPtr uKey = UIntPtr.Zero, hSubKey = UIntPtr.Zero;
-            uint dataSize1 = 1024;
-            System.Text.StringBuilder value = new System.Text.StringBuilder((int)dataSize1);
+            uint dataSize = 1024;
+            System.Text.StringBuilder value = new System.Text.StringBuilder((int)dataSize);
 
             try
             {
                 bool found;
                 uKey = GetRegistryKeyHandle32("SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\Uninstall\\", out found);
-                int len1 = 1024;
-                System.Text.StringBuilder nameBuff1 = new System.Text.StringBuilder(len1);
-                int index1 = 0;
+                int nameLength = 1024;
+                System.Text.StringBuilder nameBuffer = new System.Text.StringBuilder(nameLength);
+                int index = 0;
                 uint lDataType;
                 if (found == true)
                 {
                     // The post-increment asks for subkeys 0, 1, 2 and so on. The loop ends at the
                     // first non-Success return, normally NoMoreEntries.
-                    while (RegEnumKeyW(uKey, index1++, nameBuff1, len1) == Success)
+                    while (RegEnumKeyW(uKey, index++, nameBuffer, nameLength) == Success)
                     {
-                        // RegQueryValueEx overwrites dataSize1 with the size it read, so it is
+                        // RegQueryValueEx overwrites dataSize with the size it read, so it is
                         // reset before every query. Otherwise a shorter earlier value would cap
                         // the next read.
-                        dataSize1 = 1024;
+                        dataSize = 1024;
                         // The previous entry's key is closed before the next one is opened.
                         if (hSubKey != UIntPtr.Zero) { RegCloseKey(hSubKey); hSubKey = UIntPtr.Zero; }
-                        if (RegOpenKeyExW(uKey, nameBuff1.ToString(), 0, KEY_READ | KEY_WOW64_32KEY, out hSubKey) == Success &&
-                            RegQueryValueEx(hSubKey, "DisplayName", 0, out lDataType, value, ref dataSize1) == Success && value.ToString() == name)
+                        if (RegOpenKeyExW(uKey, nameBuffer.ToString(), 0, KEY_READ | KEY_WOW64_32KEY, out hSubKey) == Success &&
+                            RegQueryValueEx(hSubKey, "DisplayName", 0, out lDataType, value, ref dataSize) == Success && value.ToString() == name)
                         {
                             // Stays 0 when DisplayVersion is missing or not numeric, so such
                             // entries count as older. For example, "1.5.2" gives "1", which is 1,
                             // so the result is true. "2.0" gives 2, so the result is false. "beta"
                             // fails to parse, stays 0, and gives true.
-                            int number1 = 0;
-                            dataSize1 = 1024;
-                            if (RegQueryValueEx(hSubKey, "DisplayVersion", 0, out lDataType, value, ref dataSize1) == Success)
+                            int majorVersion = 0;
+                            dataSize = 1024;
+                            if (RegQueryValueEx(hSubKey, "DisplayVersion", 0, out lDataType, value, ref dataSize) == Success)
                             {
-                                string tempstr = value.ToString();
-                                if (tempstr.IndexOf('.') != -1)
-                                    tempstr = tempstr.Substring(0, tempstr.IndexOf('.'));
+                                string version = value.ToString();
+                                if (version.IndexOf('.') != -1)
+                                    version = version.Substring(0, version.IndexOf('.'));
 
-                                int.TryParse(tempstr, out number1);
+                                int.TryParse(version, out majorVersion);
                             }
 
-                            if (number1 < 2)
+                            if (majorVersion < 2)
                             {
                                 // Returning from inside try still runs the finally block, which
                                 // closes the open handles.
@@ -215,31 +215,31 @@ namespace JalreLorCustomAction
                 // Both the parent key and each subkey are opened with KEY_WOW64_64KEY, so this
                 // pass sees the 64-bit view whatever the process bitness.
                 uKey = GetRegistryKeyHandle64("SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\Uninstall\\", out found);
-                int len1 = 1024;
-                System.Text.StringBuilder nameBuff1 = new System.Text.StringBuilder(len1);
-                int index1 = 0;
+                int nameLength = 1024;
+                System.Text.StringBuilder nameBuffer = new System.Text.StringBuilder(nameLength);
+                int index = 0;
                 uint lDataType;
                 if (found == true)
                 {
-                    while (RegEnumKeyW(uKey, index1++, nameBuff1, len1) == Success)
+                    while (RegEnumKeyW(uKey, index++, nameBuffer, nameLength) == Success)
                     {
-                        dataSize1 = 1024;
+                        dataSize = 1024;
                         if (hSubKey != UIntPtr.Zero) { RegCloseKey(hSubKey); hSubKey = UIntPtr.Zero; }
-                        if (RegOpenKeyExW(uKey, nameBuff1.ToString(), 0, KEY_READ | KEY_WOW64_64KEY, out hSubKey) == Success &&
-                            RegQueryValueEx(hSubKey, "DisplayName", 0, out lDataType, value, ref dataSize1) == Success && value.ToString() == name)
+                        if (RegOpenKeyExW(uKey, nameBuffer.ToString(), 0, KEY_READ | KEY_WOW64_64KEY, out hSubKey) == Success &&
+                            RegQueryValueEx(hSubKey, "DisplayName", 0, out lDataType, value, ref dataSize) == Success && value.ToString() == name)
                         {
-                            int number1 = 0;
-                            dataSize1 = 1024;
-                            if (RegQueryValueEx(hSubKey, "DisplayVersion", 0, out lDataType, value, ref dataSize1) == Success)
+                            int majorVersion = 0;
+                            dataSize = 1024;
+                            if (RegQueryValueEx(hSubKey, "DisplayVersion", 0, out lDataType, value, ref dataSize) == Success)
                             {
-                                string tempstr = value.ToString();
-                                if (tempstr.IndexOf('.') != -1)
-                                    tempstr = tempstr.Substring(0, tempstr.IndexOf('.'));
+                                string version = value.ToString();
+                                if (version.IndexOf('.') != -1)
+                                    version = version.Substring(0, version.IndexOf('.'));
 
-                                int.TryParse(tempstr, out number1);
+                                int.TryParse(version, out majorVersion);
                             }
 
-                            if (number1 < 2)
+                            if (majorVersion < 2)
                             {
                                 return true;
                             }

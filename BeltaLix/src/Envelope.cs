@@ -274,17 +274,17 @@ namespace BeltaLix
 
           // Setting SelectedItem fires BeforeOrAfter_SelectedIndexChanged, which writes the choice
           // back. Any stored value other than "Before", including empty, becomes "After".
-          string ss = Reg.RegGetProfileEnvelopePrintWhen(SelectedTab);
-          if (ss == "Before")
+          string printWhen = Reg.RegGetProfileEnvelopePrintWhen(SelectedTab);
+          if (printWhen == "Before")
             BeforeOrAfter.SelectedItem = "Before main printing";
           else
             BeforeOrAfter.SelectedItem = "After main printing";
 
-          int i = Reg.GetProfileEnvelopePrinting(SelectedTab);
+          int envelopePrinting = Reg.GetProfileEnvelopePrinting(SelectedTab);
 
           // Setting Checked fires enableEnvelopePrinting_CheckedChanged, which writes the same
           // flag back to the registry.
-          if (i != 0)
+          if (envelopePrinting != 0)
           {
             selectPrinter.Enabled = true;
             BeforeOrAfter.Enabled = true;
@@ -299,10 +299,10 @@ namespace BeltaLix
             enableEnvelopePrinting.Checked = false;
           }
 
-          int j = Reg.RegGetProfileEnvelopeOnly(SelectedTab);
+          int envelopeOnly = Reg.RegGetProfileEnvelopeOnly(SelectedTab);
           // With envelope-only set there is no main job to order against, so the before/after
           // choice stays disabled.
-          if (j != 0)
+          if (envelopeOnly != 0)
           {
             OnlyEnvelope.Checked = true;
             BeforeOrAfter.Enabled = false;
@@ -310,7 +310,7 @@ namespace BeltaLix
           else
           {
             OnlyEnvelope.Checked = false;
-            if (i != 0)
+            if (envelopePrinting != 0)
               BeforeOrAfter.Enabled = true;
           }
 
@@ -354,13 +354,13 @@ namespace BeltaLix
         {
           // Reads the stored envelope-only flag rather than the checkbox. Re-enabling then keeps
           // the before/after choice disabled while envelope-only is set.
-          int i = Reg.RegGetProfileEnvelopeOnly(SelectedTab);
+          int envelopeOnly = Reg.RegGetProfileEnvelopeOnly(SelectedTab);
 
           if (enableEnvelopePrinting.Checked)
           {
             selectPrinter.Enabled = true;
 
-            BeforeOrAfter.Enabled = (i == 0);
+            BeforeOrAfter.Enabled = (envelopeOnly == 0);
 
             OnlyEnvelope.Enabled = true;
 

@@ -269,7 +269,7 @@ namespace BeltaLix {
                             // Convert the first half of the range to use sections.
                             string startPageSectionRep = SectionFromPage(startPageIndex);
                             if (startPageSectionRep != ""){
-                                PagesToPrint = PagesToPrint.Remove(mrs[m].Index, mrs[m].Length).Insert(mrs[m].Index, startPageSectionRep.ToString() + (mrs[m].Value.EndsWith("-") ? "-" : ""));
+                                PagesToPrint = PagesToPrint.Remove(mrs[m].Index, mrs[m].Length).Insert(mrs[m].Index, startPageSectionRep + (mrs[m].Value.EndsWith("-") ? "-" : ""));
                             }
                         }
                     }
